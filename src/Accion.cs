@@ -20,9 +20,12 @@ public class Accion : MonoBehaviour
     [Header("Otros")]
     public bool onActive;
     public float tiempoAccionar;
+    bool iniciado;
 
     private void Start()
     {
+        // Start covers the first activation, OnEnable each later one, so the actions run once each time.
+        iniciado = true;
         if(onActive)
         {
             Accionar();
@@ -31,7 +34,7 @@ public class Accion : MonoBehaviour
 
     private void OnEnable()
     {
-        if (onActive)
+        if (onActive && iniciado)
         {
             Accionar();
         }

@@ -22,6 +22,7 @@ public class Vida : MonoBehaviour
 
     public void ActualizarVida(float vidaNueva)
     {
+        bool vivo = vida > 0;
         // The blood effect is only switched on here, never off.
         if(vida>vidaNueva)
         {
@@ -41,9 +42,8 @@ public class Vida : MonoBehaviour
         vida=Mathf.Clamp(vida, 0, vidaSlider.maxValue);
         vidaSlider.value = vida;
         vidaText.text = textoVida + vida;
-        // Death actions run each time health is set to zero, including repeat hits on an already
-        // dead card.
-        if(vida==0)
+        // Death actions run once, when health falls to zero; repeat hits on a dead card run none.
+        if(vida==0 && vivo)
         {
             foreach(Accion a in accions)
             {

@@ -40,7 +40,10 @@ public class Jugadas
     [Fact]
     public void PrimerRepartoLlenaCadaRanura()
     {
+        var salida = new StringWriter();
+        Console.SetOut(salida);
         Cargar();
+        Assert.Single(salida.ToString().Split('\n'), l => l.Trim() == "Sound: Deal");
         foreach (var (ranuras, prefabs) in new[] { (gm.posicionesCartasCamino, gm.prefabPrimerNivelCamino), (gm.posicionesCartasPlayer, gm.prefabPrimerNivelPlayer) })
         {
             foreach (RectTransform ranura in ranuras)
@@ -127,8 +130,9 @@ public class Jugadas
         Tocar(4, 0.1f);
         Assert.All(new[] { 1, 2, 3 }, i => Assert.Equal(0, Juego.Naipe(i).vidaMine.vida));
         Assert.Equal("You Move", gm.turnText.text);
-        Motor.Correr(1.5f);
         Tocar(5);
+        Assert.All(Juego.slots.Take(3), r => Assert.Single(UnityEngine.Object.FindObjectsOfType<Interactor>(), c => c.transform.parent == r));
+        Tocar(6);
         Assert.Equal("No Enemys around", gm.textFull.text);
     }
 
