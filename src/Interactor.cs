@@ -24,7 +24,7 @@ public class Interactor : MonoBehaviour
     bool esTotem;
     bool esCementerio;
     bool esArma;
-    bool canUse=true;
+    bool bloqueado=true;
     public Vida vidaMine;
 
     public GameObject avisador;
@@ -38,7 +38,7 @@ public class Interactor : MonoBehaviour
     void Start()
     {
         IniciarCarta();
-        // Input is accepted only after one second, once Wait clears canUse.
+        // Input is accepted only after one second, once Wait clears bloqueado.
         Invoke("Wait", 1);
     }
     void IniciarCarta()
@@ -84,11 +84,10 @@ public class Interactor : MonoBehaviour
 
     public void Presionar()
     {
-        // The flag works the opposite way to its name: false means a tap is allowed. Each tap
-        // blocks further taps for one second.
-        if(!canUse)
+        // Each tap blocks further taps for one second.
+        if(!bloqueado)
         {
-            canUse = true;
+            bloqueado = true;
             Invoke("Wait", 1);
             if(esEnemy)
             {
@@ -318,7 +317,7 @@ public class Interactor : MonoBehaviour
     /// </summary>
     void Wait()
     {
-        canUse = false;
+        bloqueado = false;
     }
     public void PlaySonidoGM(AudioClip sonido)
     {
