@@ -16,14 +16,14 @@ public class Ataque : MonoBehaviour
         staminaSlider.maxValue = stamina;
         ActualizarStamina(stamina);
     }
-    public void ActualizarStamina(float stamin)
+    public void ActualizarStamina(float staminaNueva)
     {
         // The sound plays only when stamina goes up.
-        if(stamina<stamin)
+        if(stamina<staminaNueva)
         {
             audio.Play();
         }
-        stamina=stamin;
+        stamina=staminaNueva;
         // The clamp uses the slider maximum, so stamina can never exceed its starting amount or
         // drop below zero.
         stamina=Mathf.Clamp(stamina, 0, staminaSlider.maxValue);

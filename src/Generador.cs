@@ -45,7 +45,7 @@ public class Generador : MonoBehaviour
     {
         // Every existing card is deactivated before dealing, so a new deal replaces the whole
         // board; deactivated cards are not destroyed.
-        ApagarTodosLosInteractore();
+        ApagarTodosLosInteractores();
         foreach(RectTransform ref1 in where)
         {
             // Each slot gets a random prefab, and repeats are allowed; an empty prefab array
@@ -70,7 +70,7 @@ public class Generador : MonoBehaviour
         GeneracionGeneral(prefabsPlayer, posicionesCartasPlayer, prefabsCamino, posicionesCartasCamino, audioSourceGenerar, sonidoGenerar);
     }
 
-    void ApagarTodosLosInteractore()
+    void ApagarTodosLosInteractores()
     {
         // FindObjectsOfType returns only active objects, so cards already switched off are
         // skipped.
