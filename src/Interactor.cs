@@ -113,9 +113,8 @@ public class Interactor : MonoBehaviour
 
                 // Stamina cards add their damage value, capped by ActualizarStamina at the
                 // maximum.
-                float stam = stamina.stamina + dano;
                 imagen.color = Color.blue;
-                stamina.ActualizarStamina(stam);
+                stamina.ActualizarStamina(stamina.stamina + dano);
                 GenerarUnPlayer();
                 gm.Full("Inventary/Stamina + " + dano.ToString(), Color.blue);
             }
@@ -235,13 +234,11 @@ public class Interactor : MonoBehaviour
     /// </summary>
     void AtacarEnemigo()
     {
-        float vidax = vidaMine.vida;
-        float vidaX=(vidaMine.vida-stamina.stamina);
-        vidaMine.ActualizarVida(vidaX);
+        float vidaAntes = vidaMine.vida;
+        vidaMine.ActualizarVida(vidaMine.vida-stamina.stamina);
 
-        float staminax = stamina.stamina - vidax;
         imagen.color = Color.red;
-        stamina.ActualizarStamina(staminax);
+        stamina.ActualizarStamina(stamina.stamina - vidaAntes);
 
         // The message shows the card's damage value, not the stamina actually spent.
         gm.Full("Inventary/Stamina -" + dano.ToString(), Color.blue);
@@ -257,11 +254,9 @@ public class Interactor : MonoBehaviour
         {
             if(interactor.esEnemy)
             {
-                Vida vida;
-               vida = interactor.vidaMine;
-                float vidaX = (vida.vida - dano);
+                Vida vida = interactor.vidaMine;
                 imagen.color = Color.red;
-                vida.ActualizarVida(vidaX);
+                vida.ActualizarVida(vida.vida - dano);
 
             }
         }
@@ -288,8 +283,7 @@ public class Interactor : MonoBehaviour
                 }
                 // Each living enemy hits on its own, so three enemies with 5 damage take 15
                 // health.
-                float vidaP = (vidaPlayer.vida - interactor.dano);
-                vidaPlayer.ActualizarVida(vidaP);
+                vidaPlayer.ActualizarVida(vidaPlayer.vida - interactor.dano);
                 gm.Full("Player get beated!",Color.green);
                 gm.Turnos("You Move");
             }
