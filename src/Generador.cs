@@ -46,16 +46,16 @@ public class Generador : MonoBehaviour
         // Every existing card is deactivated before dealing, so a new deal replaces the whole
         // board; deactivated cards are not destroyed.
         ApagarTodosLosInteractores();
-        foreach(RectTransform ref1 in where)
+        foreach(RectTransform posicion in where)
         {
             // Each slot gets a random prefab, and repeats are allowed; an empty prefab array
             // throws here.
-            CrearCarta(obj[Random.Range(0,obj.Length)],ref1);
+            CrearCarta(obj[Random.Range(0,obj.Length)],posicion);
         }
 
-        foreach (RectTransform ref1 in where2)
+        foreach (RectTransform posicion in where2)
         {
-            CrearCarta(obj2[Random.Range(0, obj2.Length)], ref1);
+            CrearCarta(obj2[Random.Range(0, obj2.Length)], posicion);
         }
         PlaySonido(audioS, audioC);
     }
